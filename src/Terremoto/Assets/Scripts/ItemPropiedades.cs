@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ItemPropiedades : MonoBehaviour {
+	public UILabel User;
+	public 	UILabel Score;
+	public 	UILabel Position;
+	public UITexture Avatar;
+}
