@@ -59,7 +59,7 @@ public class ObjetoManage : MonoBehaviour {
 		if(!EarthQuakeManager.Instance.isPause())
 		{
 			gameObject.rigidbody.isKinematic = false;
-			transform.Translate(new Vector3(0,-(1/EarthQuakeManager.Instance.VelocityFactorObject),0));
+			transform.Translate(new Vector3(0,-(1f/EarthQuakeManager.Instance.VelocityFactorObject),0));
 			if(GoTime)
 			{
 				if(Time.time-TimeStart <=TimeEnd)
