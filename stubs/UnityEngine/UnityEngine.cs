@@ -215,7 +215,6 @@ namespace UnityEngine {
 		public Material (Material source) {
 			if (source == null)
 				return;
-			name = source.name;
 			color = source.color;
 			mainTexture = source.mainTexture;
 			floats = new Dictionary<string, float> (source.floats);
@@ -319,7 +318,6 @@ namespace UnityEngine {
 	}
 
 	public struct Quaternion {
-		public static Quaternion identity;
 	}
 
 	public struct Color {
@@ -377,7 +375,7 @@ namespace UnityEngine {
 		public static float time, deltaTime, timeScale = 1;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch {
 		public TouchPhase phase;
