@@ -73,7 +73,7 @@ namespace UnityEngine {
 		}
 
 		static bool Runs (MonoBehaviour b) {
-			return b.enabled && b.gameObject.activeInHierarchy && objects.Contains (b.gameObject);
+			return b.enabled && b.gameObject.activeInHierarchy;
 		}
 
 		internal static void Step (Coroutine c) {
