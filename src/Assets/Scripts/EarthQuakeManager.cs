@@ -319,9 +319,9 @@ public class EarthQuakeManager : MonoBehaviour {
 	public Animales[] GetAnimals(){
 		int Lvl;
 		if (Level <= 7) {
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (1, Level));
+			Lvl = UnityEngine.Random.Range (1, Level);
 		} else {
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (1, 7));
+			Lvl = UnityEngine.Random.Range (1, 7);
 		}
 		return (Animales[]) AnimalLevel ["Level_"+Lvl];
 	}
@@ -329,28 +329,28 @@ public class EarthQuakeManager : MonoBehaviour {
 		int Lvl;
 		switch (Level) {
 		case 1:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (1, Level));
+			Lvl = UnityEngine.Random.Range (1, Level);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		case 2:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (1, Level));
+			Lvl = UnityEngine.Random.Range (1, Level);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		case 3:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (2, Level));
+			Lvl = UnityEngine.Random.Range (2, Level);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		case 4:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (3, Level));
+			Lvl = UnityEngine.Random.Range (3, Level);
 			return (Objetos[]) ObjetoLevel ["Level_" + Lvl];
 		case 5:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (4, Level));
+			Lvl = UnityEngine.Random.Range (4, Level);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		case 6:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (5, Level));
+			Lvl = UnityEngine.Random.Range (5, Level);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		case 7:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (6, Level));
+			Lvl = UnityEngine.Random.Range (6, Level);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		default:
-			Lvl = Convert.ToInt32 (UnityEngine.Random.Range (6, 7));
+			Lvl = UnityEngine.Random.Range (6, 7);
 			return (Objetos[]) ObjetoLevel ["Level_"+Lvl];
 		}
 	}
