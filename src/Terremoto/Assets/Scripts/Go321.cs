@@ -23,13 +23,13 @@ public class Go321 : MonoBehaviour {
 		switch(count)
 		{
 			case 1:
-				transform.renderer.material.mainTexture = Resources.Load("321Go/UI_2",typeof(Texture2D)) as Texture2D;;
+				transform.renderer.material.mainTexture = Resources.Load("321Go/UI_2",typeof(Texture2D)) as Texture2D;
 			break;
 			case 2:
-				transform.renderer.material.mainTexture = Resources.Load("321Go/UI_1",typeof(Texture2D)) as Texture2D;;
+				transform.renderer.material.mainTexture = Resources.Load("321Go/UI_1",typeof(Texture2D)) as Texture2D;
 			break;
 			case 3:
-				transform.renderer.material.mainTexture = Resources.Load("321Go/UI_Go",typeof(Texture2D)) as Texture2D;;
+				transform.renderer.material.mainTexture = Resources.Load("321Go/UI_Go",typeof(Texture2D)) as Texture2D;
 			break;
 		}
 	}
