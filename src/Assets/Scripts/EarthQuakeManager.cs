@@ -383,8 +383,7 @@ public class EarthQuakeManager : MonoBehaviour {
 	}
 
 	public bool ValidaMovFed(int mov){
-		bool respuesta = true;
-		return respuesta;
+		return true;
 	}
 
 	// Valida que no exista ningun objeto en la posicion a remplazar, -
