@@ -6,7 +6,7 @@ public class CamaraManage : MonoBehaviour {
 	public Transform EndPos;
 	public Transform IniPos;
 
-	private int cilcos;
+	private int ciclos;
 	private int currentCiclo;
 	private Vector3 iniPos;
 	private bool Play = true;
@@ -18,14 +18,14 @@ public class CamaraManage : MonoBehaviour {
 	}
 	public void Temblor(){
 		currentCiclo = 0;
-		cilcos = 5;
+		ciclos = 5;
 		if (Active) {
 			Active = false;
 			Der ();
 		}
 	}
 	private void Der(){
-		if (currentCiclo < cilcos) {
+		if (currentCiclo < ciclos) {
 			currentCiclo++;
 			Camara.position = new Vector3(iniPos.x + TemblorForce,iniPos.y, iniPos.z);
 			Invoke("Cent", .03f);
